@@ -21,7 +21,7 @@ namespace BralaNix {
             // Dibaca ulang tiap menit: habisnya 10 jam atau jam yang dimundurkan tampil selagi jendela terbuka.
             waktu.Tick += delegate { Segarkan(); };
             waktu.Start();
-            FormClosed += delegate { waktu.Dispose(); };
+            Disposed += delegate { waktu.Dispose(); };
             Segarkan();
         }
 
