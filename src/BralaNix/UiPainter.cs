@@ -45,9 +45,9 @@ namespace BralaNix {
             // x,y; with s=96, (24, 14.2) lands at (x+48, y+28.4).
             Func<float[], PointF[]> p = a => { var q = new PointF[a.Length / 2]; for (int i = 0; i < q.Length; i++) q[i] = new PointF(x + a[i * 2] * s / 48f, y + a[i * 2 + 1] * s / 48f); return q; };
             // Polygons paint in order, so later shapes cover this first one where they overlap.
-            using (var b = new SolidBrush(Color.FromArgb(11, 111, 232))) g.FillPolygon(b, p(new float[] { 15.5f, 26.2f, 32.6f, 29.4f, 31.4f, 34.6f, 14.3f, 31.4f }));
+            using (var b = new SolidBrush(Primary)) g.FillPolygon(b, p(new float[] { 15.5f, 26.2f, 32.6f, 29.4f, 31.4f, 34.6f, 14.3f, 31.4f }));
             using (var b = new SolidBrush(Color.FromArgb(10, 79, 174))) g.FillPolygon(b, p(new float[] { 19, 3, 28, 3, 13, 45, 4, 45 }));
-            using (var b = new SolidBrush(Color.FromArgb(46, 139, 255))) g.FillPolygon(b, p(new float[] { 20, 3, 29, 3, 44, 45, 35, 45 }));
+            using (var b = new SolidBrush(PrimaryHi)) g.FillPolygon(b, p(new float[] { 20, 3, 29, 3, 44, 45, 35, 45 }));
             using (var b = new SolidBrush(Color.FromArgb(140, 196, 255))) g.FillPolygon(b, p(new float[] { 20, 3, 28, 3, 24, 14.2f }));
         }
         /// <summary>
